@@ -1,0 +1,15 @@
+using System;
+using SerializationHelperLib;
+
+namespace TestCaseModel
+{
+    [Serializable()]
+	public class TestCaseTableStorage :	XmlSerializableDictionary<String,TestCaseDataTable>
+	{
+
+		public TestCaseTableStorage()
+		{
+		}
+
+	}
+}
