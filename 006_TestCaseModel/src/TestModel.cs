@@ -332,7 +332,7 @@ namespace TestCaseModel
             {
                 if (p.Classes.Count == 0)
                 {
-                    this.lastErrors.Add("Parameter '" + p + "' has no equivalence classes!");
+                    this.lastErrors.Add("Parameter '" + p.Name + "' has no equivalence classes!");
                     result = false;
                     break;
                 }
