@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using AppCore;
 using ConfigMgmtEx;
 using Xunit;
 
@@ -37,6 +39,21 @@ namespace Tests
             Assert.Equal("cases", loaded["Name"].ConfigValue);
             Assert.Equal(3, loaded["Depth"].ConfigValue);
             Assert.Equal(true, loaded["ApplyRules"].ConfigValue);
+        }
+
+        [Fact]
+        public void SettingsArePersistedAtShutdownAndReadAtInit()
+        {
+            File.Delete(ConfManager.SettingsFile);
+            AppGlobal.Init();
+            AppGlobal.ConfMgr.UserCfg.Add("LastModel", "model.xml");
+            AppGlobal.ConfMgr.AppCfg.Add("Depth", 2);
+            AppGlobal.Shutdown();
+
+            AppGlobal.Init();
+            Assert.Equal("model.xml", AppGlobal.ConfMgr.GetConfigEntry("LastModel").ToString());
+            Assert.Equal(2, AppGlobal.ConfMgr.GetConfigEntry("Depth").ConfigValue);
+            File.Delete(ConfManager.SettingsFile);
         }
     }
 }

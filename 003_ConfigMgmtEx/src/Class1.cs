@@ -72,8 +72,14 @@ namespace ConfigMgmtEx
                 throw new Exception("GetConfigEntry: Unknown cfgId '" + cfgId + "'");
         }
 
+        /// <summary>
+        /// The settings file beside the program, written at its end and read at its start.
+        /// </summary>
+        public static readonly string SettingsFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfManager.xml");
+
         public void PersistChanges()
         {
+            SaveAsXml(SettingsFile);
         }
     }
 

@@ -1,3 +1,4 @@
+using System.IO;
 using ConfigMgmtEx;
 
 namespace AppCore
@@ -30,7 +31,7 @@ namespace AppCore
         static public void Init()
         {
             // Calling Init again replaces the existing manager.
-            ConfMgr = new ConfManager();
+            ConfMgr = File.Exists(ConfManager.SettingsFile) ? ConfManager.CreateFromXml(ConfManager.SettingsFile) : new ConfManager();
         }
 
         /// <summary>
