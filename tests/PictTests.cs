@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TestCaseModel;
+using Xunit;
+
+namespace Tests
+{
+    public class PictTests
+    {
+        /// <summary>
+        /// PictWrapper starts BaseDirectory + "pict.exe". A started program's base folder ends with
+        /// a separator, the test runner's domain's does not, so the model is generated in a domain
+        /// set up as a program's; the rows come back as Sample.Keys.
+        /// </summary>
+        private static List<string> GenerateWithPict(int depth)
+        {
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
+            AppDomain domain = AppDomain.CreateDomain("program", null, setup);
+            try
+            {
+                domain.SetData("depth", depth);
+                domain.DoCallBack(Generate);
+                Assert.Equal(new List<string>(), domain.GetData("errors"));
+                return (List<string>)domain.GetData("keys");
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void Generate()
+        {
+            AppDomain domain = AppDomain.CurrentDomain;
+            TestModel model = Sample.Load(false, false);
+            model.GeneratorOptions.GeneratorType = GlobalSettings.TcGenerator.MSPICT;
+            model.GeneratorOptions.CombinationDepth = (int)domain.GetData("depth");
+            model.GenerateTestCases();
+            domain.SetData("errors", model.LastErrors);
+            domain.SetData("keys", Sample.Keys(model.TestCases));
+        }
+
+        [Fact]
+        public void PairwiseCoversEveryPairWithFewerCasesThanAllCombinations()
+        {
+            List<string[]> cases = GenerateWithPict(2).Select(k => k.Split('|')).ToList();
+            List<Parameter> parameters = Sample.Load(false, false).TestParameters.Values.ToList();
+
+            Assert.InRange(cases.Count, 6, 23);
+            for (int i = 0; i < parameters.Count; i++)
+                for (int j = i + 1; j < parameters.Count; j++)
+                    foreach (EquivClass a in parameters[i].Classes)
+                        foreach (EquivClass b in parameters[j].Classes)
+                            Assert.Contains(cases, c => c[i] == a.Id && c[j] == b.Id);
+        }
+
+        [Fact]
+        public void DepthOfAllParametersGivesAllCombinations()
+        {
+            List<string> keys = GenerateWithPict(4);
+            Assert.Equal(24, keys.Distinct().Count());
+            Assert.Equal(24, keys.Count);
+        }
+    }
+}
