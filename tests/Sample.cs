@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using TestCaseModel;
+using Xunit;
+
+// The tests share the model sessions, the configuration and the windows of one process.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
