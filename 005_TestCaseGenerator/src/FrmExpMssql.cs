@@ -67,14 +67,13 @@ namespace TestCaseGenerator
                 // control.
                 connectionString = props.ToFullString();
                 destTableName = textDestTableName.Text;
-                this.Close();
+                // Closes the dialog with OK. The button itself carries no result: Mono closes a
+                // modal dialog as soon as a result is set, even when it is reset to None.
+                this.DialogResult = DialogResult.OK;
             }
             else
             {
                 MessageBox.Show("Bitte unbedingt einen Namen für die Zieltabelle angeben\nFalls diese nicht existiert, wird sie neu erstellt.\nAchtung! Eine bestehende Tabelle mit diesem Namen wird gelöscht!");
-                // The OK button carries DialogResult.OK, which would close the dialog; resetting
-                // it to None keeps the dialog open so a name can be entered.
-                this.DialogResult = DialogResult.None;
             }
         }
 
@@ -150,7 +149,6 @@ namespace TestCaseGenerator
             // 
             // butOK
             // 
-            butOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             butOK.Location = new System.Drawing.Point(210, 444);
             butOK.Name = "butOK";
             butOK.Size = new System.Drawing.Size(75, 23);
