@@ -31,21 +31,29 @@ namespace Tests
             return cases.Rows.Cast<DataRow>().Select((r, i) => r["TestcaseId"] + ":" + keys[i]).ToList();
         }
 
+        /// <summary>
+        /// Exports the generated cases twice into the same table, the second time through the
+        /// exporter's drop-and-create path, and reads them back through the provider.
+        /// </summary>
+        internal static void ExportTwiceAndReadBack(TestCaseExporter exporter, DbProviderFactory.DbType type)
+        {
+            TestModel model = Sample.Generated(true, true);
+            exporter.DestTableName = model.TestCases.TableName;
+            exporter.ExportData(model.TestCases);
+            exporter.ExportData(model.TestCases);
+
+            Assert.Equal(Expected(model.TestCases), ReadBack(type, exporter.ConnectionString, "TestCases"));
+        }
+
         [Fact]
         public void SqlCeExportHoldsEveryCaseOnceAfterExportingTwice()
         {
-            TestModel model = Sample.Generated(true, true);
             string file = Sample.TempFile(".sdf");
             TestCaseExporter exporter = new TestCaseExporter();
             Assert.True(exporter.CreateSqlCeDb(file));
             exporter.TypeOfExport = TestCaseExporter.ExportType.SQLCE;
             exporter.ConnectionString = "Data Source='" + file + "'";
-            exporter.DestTableName = model.TestCases.TableName;
-
-            exporter.ExportData(model.TestCases);
-            exporter.ExportData(model.TestCases);
-
-            Assert.Equal(Expected(model.TestCases), ReadBack(DbProviderFactory.DbType.SQLCE, exporter.ConnectionString, "TestCases"));
+            ExportTwiceAndReadBack(exporter, DbProviderFactory.DbType.SQLCE);
         }
 
         [Fact]
