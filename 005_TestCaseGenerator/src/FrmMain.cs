@@ -80,11 +80,11 @@ namespace TestCaseGenerator
         /// <summary>
         /// A failing export shows its message, and the program goes on.
         /// </summary>
-        private void Export(TestCaseExporter exporter)
+        private void Export(Action export)
         {
             try
             {
-                exporter.ExportData(model.TestCases);
+                export();
             }
             catch (Exception ex)
             {
@@ -106,7 +106,7 @@ namespace TestCaseGenerator
             TestCaseExporter exporter = new TestCaseExporter();
             exporter.TypeOfExport = type;
             exporter.FileName = fileName;
-            Export(exporter);
+            Export(delegate { exporter.ExportData(model.TestCases); });
         }
 
         #region Generator events
@@ -167,14 +167,7 @@ namespace TestCaseGenerator
         {
             string fileName = AskFileName("HTML (*.html)|*.html");
             if (fileName == null) return;
-            try
-            {
-                model.TestCases.ExportAsHtml(fileName);
-            }
-            catch (Exception ex)
-            {
-                MessageBox.Show(ex.Message);
-            }
+            Export(delegate { model.TestCases.ExportAsHtml(fileName); });
         }
 
         private void menuExportSqlCe_Click(object sender, System.EventArgs e)
@@ -182,19 +175,14 @@ namespace TestCaseGenerator
             string fileName = AskFileName("SQL Server CE (*.sdf)|*.sdf");
             if (fileName == null) return;
             TestCaseExporter exporter = new TestCaseExporter();
-            try
-            {
-                if (!File.Exists(fileName)) exporter.CreateSqlCeDb(fileName);
-            }
-            catch (Exception ex)
-            {
-                MessageBox.Show(ex.Message);
-                return;
-            }
             exporter.TypeOfExport = TestCaseExporter.ExportType.SQLCE;
             exporter.ConnectionString = "Data Source='" + fileName + "'";
-            exporter.DestTableName = (model.TestCases != null) ? model.TestCases.TableName : "";
-            Export(exporter);
+            Export(delegate
+            {
+                if (!File.Exists(fileName)) exporter.CreateSqlCeDb(fileName);
+                exporter.DestTableName = model.TestCases.TableName;
+                exporter.ExportData(model.TestCases);
+            });
         }
 
         private void menuExportMssql_Click(object sender, System.EventArgs e)
@@ -206,7 +194,7 @@ namespace TestCaseGenerator
                 exporter.TypeOfExport = TestCaseExporter.ExportType.MSSQL;
                 exporter.ConnectionString = frm.ConnectionString;
                 exporter.DestTableName = frm.DestTableName;
-                Export(exporter);
+                Export(delegate { exporter.ExportData(model.TestCases); });
             }
         }
         #endregion
