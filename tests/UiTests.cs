@@ -1,5 +1,6 @@
 using System.Data.SqlClient;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AppCore;
 using TestCaseGenerator;
@@ -27,6 +28,7 @@ namespace Tests
             AppGlobal.Init();
             using (FrmMain frm = new FrmMain())
             {
+                Assert.False(Find<Control>(frm, "resultRuleExpressionUI1").Enabled);
                 frm.Show();
                 Application.DoEvents();
                 DataGridView grid = Find<DataGridView>(frm, "gridCases");
@@ -42,6 +44,13 @@ namespace Tests
                 Find<CheckBox>(frm, "chkApplyRules").Checked = false;
                 Find<Button>(frm, "butGenerate").PerformClick();
                 Assert.Equal(24, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+
+                // Scrolled to the last column, then File > Open of a model without cases.
+                grid.CurrentCell = grid[grid.ColumnCount - 1, 0];
+                typeof(FrmMain).GetMethod("OpenModel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { Sample.ModelFile });
+                Application.DoEvents();
+                Assert.Equal(0, grid.ColumnCount);
+                Assert.True(Find<Control>(frm, "resultRuleExpressionUI1").Enabled);
             }
             AppGlobal.Shutdown();
         }

@@ -54,7 +54,8 @@ namespace TestCaseGenerator
 
         /// <summary>
         /// Every open gets a new session id. The options are set only now, because the options
-        /// control disables itself when it is first shown.
+        /// control disables itself when it is first shown; the rule list stays disabled until it
+        /// has a model.
         /// </summary>
         private void OpenModel(string fileName)
         {
@@ -64,6 +65,10 @@ namespace TestCaseGenerator
             this.Text = "Test-case generator - " + fileName;
             generatorOptionsUi1.CurrentOptions = model.GeneratorOptions;
             resultRuleExpressionUI1.Model = model;
+            resultRuleExpressionUI1.Enabled = true;
+            // Mono's grid keeps its horizontal scroll position, which a model without cases has no
+            // columns for: back to the first cell before the new cases come.
+            if (gridCases.RowCount > 0) gridCases.CurrentCell = gridCases[0, 0];
             gridCases.DataSource = model.TestCases;
             listMessages.Items.Clear();
         }
@@ -337,6 +342,7 @@ namespace TestCaseGenerator
             // resultRuleExpressionUI1
             // 
             this.resultRuleExpressionUI1.Dock = System.Windows.Forms.DockStyle.Right;
+            this.resultRuleExpressionUI1.Enabled = false;
             this.resultRuleExpressionUI1.Name = "resultRuleExpressionUI1";
             this.resultRuleExpressionUI1.Size = new System.Drawing.Size(356, 400);
             this.resultRuleExpressionUI1.TabIndex = 2;
