@@ -30,15 +30,19 @@ namespace PICTWrapper
 
         private static string ExecutePict(System.Diagnostics.ProcessStartInfo pi)
         {
-            System.Diagnostics.Process p = new Process();
-            p.StartInfo = pi;
-            p.Start();
+            using (System.Diagnostics.Process p = new Process())
+            {
+                p.StartInfo = pi;
+                p.Start();
 
-            StreamReader stdOutput = p.StandardOutput;
+                StreamReader stdOutput = p.StandardOutput;
 
-            // Blocks until the tool closes its output.
-            string std_Out = stdOutput.ReadToEnd();
-            return std_Out;
+                // Blocks until the tool closes its output.
+                string std_Out = stdOutput.ReadToEnd();
+                p.WaitForExit();
+                if (p.ExitCode != 0) throw new Exception("pict.exe ended with exit code " + p.ExitCode + ".");
+                return std_Out;
+            }
         }
 
         private static System.Diagnostics.ProcessStartInfo CreateStartInfo(string tempSourceFn, int order)
