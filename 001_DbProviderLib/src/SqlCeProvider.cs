@@ -63,8 +63,10 @@ namespace DbProviderLib
             bool ret = false;
             // The file name is placed inside single quotes in the connection string, so a name
             // containing a quote breaks it.
-            SqlCeEngine engine = new SqlCeEngine("Data Source='"+fileName+"'");
-            engine.CreateDatabase();
+            using (SqlCeEngine engine = new SqlCeEngine("Data Source='"+fileName+"'"))
+            {
+                engine.CreateDatabase();
+            }
             // Returns true only after CreateDatabase succeeds; failures surface as exceptions,
             // never as false.
             ret = true;

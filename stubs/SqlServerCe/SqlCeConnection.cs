@@ -30,7 +30,7 @@ namespace System.Data.SqlServerCe
         protected override DbCommand CreateDbCommand() { return new SqlCeCommand(null, this); }
     }
 
-    public class SqlCeEngine
+    public class SqlCeEngine : IDisposable
     {
         private readonly string connectionString;
 
@@ -42,6 +42,11 @@ namespace System.Data.SqlServerCe
         public void CreateDatabase()
         {
             SqliteConnection.CreateFile(new SqliteConnectionStringBuilder(connectionString).DataSource);
+        }
+
+        // Holds nothing open.
+        public void Dispose()
+        {
         }
     }
 }
