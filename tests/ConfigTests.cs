@@ -19,6 +19,7 @@ namespace Tests
 
             Assert.Equal("MSPICT", manager.GetConfigEntry("Engine").ToString());
             Assert.Equal(3, manager.GetConfigEntry("Depth").ConfigValue);
+            Assert.Equal("3", manager.GetConfigEntry("Depth").ToString());
             Exception unknown = Assert.Throws<Exception>(() => manager.GetConfigEntry("Colour"));
             Assert.Equal("GetConfigEntry: Unknown cfgId 'Colour'", unknown.Message);
             Assert.Throws<ArgumentException>(() => manager.UserCfg.Add("Depth", 4));

@@ -26,9 +26,8 @@ namespace ConfigMgmtEx
 
         public override string ToString()
         {
-            // The cast throws InvalidCastException when the value is not a string, and returns
-            // null when the value is null.
-            return (string)configValue;
+            // Numbers and booleans give their own text; a null value gives null.
+            return (configValue == null) ? null : configValue.ToString();
         }
     }
 
