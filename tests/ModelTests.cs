@@ -75,6 +75,13 @@ namespace Tests
             Assert.Contains("Adult|Guest|---|Cash", keys);
             Assert.DoesNotContain(keys, k => k.Contains("Guest|Gold") || k.Contains("Guest|Silver"));
             Assert.Equal(Enumerable.Range(1, keys.Count), Sample.Ids(model.TestCases));
+
+            // "AdultC" + "lub" and "Adult" + "Club" join to the same text but are other cases.
+            model = Sample.Load(false, true);
+            model.TestParameters["Age"].Classes.GetById("Child").Id = "AdultC";
+            model.TestParameters["Member"].Classes.GetById("Guest").Id = "lub";
+            Assert.True(model.GenerateTestCases());
+            Assert.Equal(24, model.TestCases.Rows.Count);
         }
 
         [Fact]
@@ -129,6 +136,14 @@ namespace Tests
             Assert.True(model.GenerateTestCases());
             Assert.Equal(DBNull.Value, Sample.Row(model.TestCases, "Adult|Club|Silver|Cash")["Rejected"]);
             Assert.Contains("Option: 'CleanBuild'. All results discarded!", model.Messages);
+
+            // Results and parameters removed from the model since the last run.
+            model.GeneratorOptions.TryToMergeWithEditedResults = true;
+            model.TestResults.Remove(model.TestResults.GetById("Rejected"));
+            Assert.True(model.GenerateTestCases(), string.Join("\n", model.LastErrors));
+            model.GeneratorOptions.ApplyRules = false;
+            model.TestParameters.Remove("Payment");
+            Assert.True(model.GenerateTestCases(), string.Join("\n", model.LastErrors));
         }
 
         [Fact]
@@ -142,6 +157,11 @@ namespace Tests
             Assert.Contains("70|yes|4711|visa", keys);
             Assert.Contains("35|no|---|cash", keys);
             Assert.DoesNotContain(keys, k => k.Contains("Senior"));
+
+            Sample.Row(model.TestCases, "35|yes|0815|cash")["Rejected"] = true;
+            model.GeneratorOptions.TryToMergeWithEditedResults = true;
+            Assert.True(model.GenerateTestCases());
+            Assert.Equal(true, Sample.Row(model.TestCases, "35|yes|0815|cash")["Rejected"]);
         }
 
         [Fact]

@@ -13,11 +13,16 @@ namespace Tests
         /// a separator, the test runner's domain's does not, so the model is generated in a domain
         /// set up as a program's; the rows come back as Sample.Keys.
         /// </summary>
-        private static List<string> GenerateWithPict(int depth)
+        private static AppDomain ProgramDomain()
         {
             AppDomainSetup setup = new AppDomainSetup();
             setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
-            AppDomain domain = AppDomain.CreateDomain("program", null, setup);
+            return AppDomain.CreateDomain("program", null, setup);
+        }
+
+        private static List<string> GenerateWithPict(int depth)
+        {
+            AppDomain domain = ProgramDomain();
             try
             {
                 domain.SetData("depth", depth);
@@ -54,6 +59,43 @@ namespace Tests
                     foreach (EquivClass a in parameters[i].Classes)
                         foreach (EquivClass b in parameters[j].Classes)
                             Assert.Contains(cases, c => c[i] == a.Id && c[j] == b.Id);
+        }
+
+        /// <summary>
+        /// PICT refuses a depth above the number of parameters; example data is asked for.
+        /// </summary>
+        private static void GenerateTooDeep()
+        {
+            AppDomain domain = AppDomain.CurrentDomain;
+            TestModel model = Sample.Load(false, false);
+            model.GeneratorOptions.GeneratorType = GlobalSettings.TcGenerator.MSPICT;
+            model.GeneratorOptions.GenerateWithExampleData = true;
+            model.GeneratorOptions.CombinationDepth = 5;
+            bool first = model.GenerateTestCases();
+
+            model.GeneratorOptions.CombinationDepth = 4;
+            model.GenerateTestCases();
+            domain.SetData("keys", Sample.Keys(model.TestCases));
+            model.GeneratorOptions.CombinationDepth = 5;
+            domain.SetData("results", new[] { first, model.GenerateTestCases() });
+            domain.SetData("kept", Sample.Keys(model.TestCases));
+        }
+
+        [Fact]
+        public void AFailingRunOfPictIsReportedAndKeepsTheTable()
+        {
+            AppDomain domain = ProgramDomain();
+            try
+            {
+                domain.DoCallBack(GenerateTooDeep);
+                Assert.Equal(new[] { false, false }, domain.GetData("results"));
+                Assert.Equal(24, ((List<string>)domain.GetData("keys")).Count);
+                Assert.Equal(domain.GetData("keys"), domain.GetData("kept"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
         }
 
         [Fact]

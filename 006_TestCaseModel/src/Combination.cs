@@ -54,7 +54,8 @@ namespace TestCaseModel {
 
 
 		protected void Calculate() {
-			DoCalculate(0);
+			// An empty array has one combination, the empty one, and no column to start on.
+			if (numberOfElements == 0) numberOfResults = 1; else DoCalculate(0);
 		}
 
 

@@ -178,8 +178,8 @@ namespace TestCaseModel
             messages.Add("Generation of test cases with a combinatorial depth of " + generatorOptions.CombinationDepth.ToString() + " completed.");
             if (!generatorOptions.TryToMergeWithEditedResults) messages.Add("Option: 'CleanBuild'. All results discarded!");
             // Example data replaces class ids last, because the merge keys and rule expressions
-            // work on class ids.
-            if (generatorOptions.GenerateWithExampleData)
+            // work on class ids. A failed run leaves the table as it was.
+            if (result && generatorOptions.GenerateWithExampleData)
             {
                 testCases.ReplaceWithExampleData();
             }
@@ -200,28 +200,33 @@ namespace TestCaseModel
         }
 
         /// <summary>
-        /// Rows match when the concatenated parameter values, with no separator, are equal. The
-        /// first match in the old table wins. Rows with no match keep empty results.
+        /// Rows match when the parameter values, each followed by "\0", are equal, either as class
+        /// ids or, for an old table generated with example data, as example data. The first match
+        /// in the old table wins. Rows with no match keep empty results, and results no longer in
+        /// the model are dropped.
         /// </summary>
         public void ReassignResults()             // alle manuell editierten Ergebnisse des alten Testfall-Datensatzes
         {
             if (this.testCasesTemp != null)       // in den neuen Tesfall-Datensatz kopieren
             {
-                List<string> paramCols = testCasesTemp.GetParamColumns();
+                List<string> paramCols = testCases.GetParamColumns();
                 foreach (DataRow dr in this.testCases.Rows)
                 {
                     string key = "";
+                    string exampleKey = "";
                     foreach (string s in paramCols)
                     {
-                        key = key + dr[s];
+                        key = key + dr[s] + "\0";
+                        exampleKey = exampleKey + ((string)dr[s] == "---" ? "---" : testParameters[s].Classes.GetExampleData((string)dr[s])) + "\0";
                     }
                     DataRow drOld = this.testCasesTemp.LocateRowByKey(key);
+                    if (drOld == null) drOld = this.testCasesTemp.LocateRowByKey(exampleKey);
                     if (drOld != null)
                     {
                         List<string> resultCols = testCasesTemp.GetResultColumns();
                         foreach (string s in resultCols)
                         {
-                            dr[s] = drOld[s];
+                            if (testCases.Columns.Contains(s)) dr[s] = drOld[s];
                         }
                     }
                 }

@@ -197,8 +197,8 @@ namespace TestCaseModel
         }
 
         /// <summary>
-        /// A linear scan using the same concatenated key as ReassignResults. Returns the first
-        /// match, or null.
+        /// A linear scan using the same key as ReassignResults: each value followed by "\0", which
+        /// no value read from a model's XML can hold. Returns the first match, or null.
         /// </summary>
         public DataRow LocateRowByKey(string key)
         {
@@ -208,7 +208,7 @@ namespace TestCaseModel
                 string keyCandidate = "";
                 foreach (string s in paramCols)
                 {
-                    keyCandidate = keyCandidate + dr[s];
+                    keyCandidate = keyCandidate + dr[s] + "\0";
                 }
                 if(key == keyCandidate)
                 {
@@ -231,7 +231,7 @@ namespace TestCaseModel
             lines.Add("<tr>");
             foreach (DataColumn dc in this.Columns)
             {
-                lines.Add("<td>" + dc.ColumnName + "</td>");    
+                lines.Add("<td>" + System.Net.WebUtility.HtmlEncode(dc.ColumnName) + "</td>");    
             }
             lines.Add("</tr>");
             foreach (DataRow dr in this.Rows)
@@ -239,7 +239,7 @@ namespace TestCaseModel
                 lines.Add("<tr>");
                 foreach (DataColumn dc in this.Columns)
                 {
-                    lines.Add("<td>" + dr[dc.ColumnName].ToString() + "</td>");
+                    lines.Add("<td>" + System.Net.WebUtility.HtmlEncode(dr[dc.ColumnName].ToString()) + "</td>");
                 }
                 lines.Add("</tr>");
             }
@@ -289,7 +289,7 @@ namespace TestCaseModel
                 string key = "";
                 foreach (string s in paramCols)
                 {
-                    key = key + dr[s];
+                    key = key + dr[s] + "\0";
                 }
                 if (!checkList.Contains(key))
                 {
