@@ -1,3 +1,4 @@
+using System;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
@@ -106,6 +107,36 @@ namespace Tests
                 buttons["butDelete"].PerformClick();
                 Assert.Null(model.ResultRules.GetRuleByName("Adult guests"));
                 Assert.Equal(new[] { "Seniors and gold cards", "No credit for children", "New rule" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
+
+                // The deleted rule is no longer the one to edit: an editor that opens is closed and counted.
+                int editors = 0;
+                EventHandler closeEditors = (s, e) =>
+                {
+                    foreach (Form editor in Application.OpenForms.OfType<FrmRuleExpressionEditor>().ToList()) { editors++; editor.Close(); }
+                };
+                Application.Idle += closeEditors;
+                buttons["butEdit"].PerformClick();
+                Application.Idle -= closeEditors;
+                Assert.Equal(0, editors);
+            }
+        }
+
+        [Fact]
+        public void OptionsControlFollowsTheOptionsLastGiven()
+        {
+            using (Form frm = new Form())
+            {
+                TestCaseGenerator.Controls.GeneratorOptionsUi ui = new TestCaseGenerator.Controls.GeneratorOptionsUi();
+                frm.Controls.Add(ui);
+                ui.CurrentOptions = new GeneratorOptions();
+                frm.Show();
+                Application.DoEvents();
+                Assert.True(ui.Enabled);
+
+                GeneratorOptions second = new GeneratorOptions();
+                ui.CurrentOptions = second;
+                second.ApplyRules = false;
+                Assert.False(Find<CheckBox>(ui, "chkApplyRules").Checked);
             }
         }
 

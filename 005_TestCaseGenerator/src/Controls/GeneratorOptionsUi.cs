@@ -184,8 +184,8 @@ namespace TestCaseGenerator.Controls
 		
 		private void GeneratorOptionsUi_Load(object sender, EventArgs e)
 		{
-			// Disable controls when they shouldn't be available for use.
-			this.Enabled = false;
+			// Disable controls when they shouldn't be available for use, that is until options are given.
+			this.Enabled = (currentOptions != null);
 		}
 		
 		/// <summary>
@@ -210,6 +210,12 @@ namespace TestCaseGenerator.Controls
 			get { return currentOptions; }
 			set
 			{
+				// The options given before stop resyncing this control.
+				if (eventAdded)
+				{
+					currentOptions.PropertyChanged -= new GeneratorOptions.PropertyChangedEventHandler(Resync);
+					eventAdded = false;
+				}
 				currentOptions = value;
 				// Assigning null leaves the displayed values and the enabled state as they were.
 				if (currentOptions != null)

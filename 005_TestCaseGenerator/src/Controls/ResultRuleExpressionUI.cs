@@ -248,6 +248,9 @@ namespace TestCaseGenerator.Controls
                 model.ResultRules.Remove(currentRule);
                 // Model and list are changed together so rows and rules stay in step.
                 listRules.Items.Remove(currentItem);
+                // Nothing is selected after the row is gone.
+                currentRule = null;
+                currentItem = null;
             }
         }
         private void EditRule()
@@ -261,6 +264,7 @@ namespace TestCaseGenerator.Controls
                 // The editor changes currentRule in place; the row is refreshed however the dialog
                 // was closed.
                 frm.ShowDialog();
+                frm.Dispose();
 
                 // Clear also removes the first subitem; Text must be set before the Adds so the
                 // name lands in the first column again.
