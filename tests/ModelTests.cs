@@ -205,7 +205,7 @@ namespace Tests
             model.SaveCurrentTestCasesToStorage("all");
             model.TestCases.Rows.RemoveAt(0);
 
-            model.RecallFormTestCaseStorage("all");
+            model.RecallFromTestCaseStorage("all");
             Assert.Equal(24, model.TestCases.Rows.Count);
             model.TestCases.Rows.RemoveAt(0);
             Assert.Equal(24, model.TestCaseStorage["all"].Rows.Count);

@@ -152,7 +152,7 @@ namespace TestCaseModel
             {
                 // A column without a ColumnType property reads as null and is left out. Every kept
                 // column becomes nvarchar(255).
-                if ((string)col.ExtendedProperties["ColumnType"] == "Parameter" || (string)col.ExtendedProperties["ColumnType"] == "IdColumn")
+                if ((string)col.ExtendedProperties[TestModel.COLTYPE] == TestModel.COLTYPE_PARAMETER || (string)col.ExtendedProperties[TestModel.COLTYPE] == TestModel.COLTYPE_ID)
                 {
                     validColumns.Add(col.ColumnName);
                 }

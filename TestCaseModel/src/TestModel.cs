@@ -131,7 +131,7 @@ namespace TestCaseModel
             messages = new List<String>();
             bool result = false;
             // This backup is restored on failure and used by Undo and ReassignResults.
-            if (testCases != null) testCasesTemp = testCases.Copy(); ;
+            if (testCases != null) testCasesTemp = testCases.Copy();
             try
             {
                 // Order matters here. Parameters must be set before Calculate, and Param and
@@ -262,7 +262,7 @@ namespace TestCaseModel
                         {
                             ModelCheckResult r = new ModelCheckResult();
                             r.Result = ModelCheckResult.ResultType.ResultIsMissing;
-                            r.ObjectDesc = dr["TestcaseId"].ToString();
+                            r.ObjectDesc = dr[TestCaseDataTable.COL_TESTCASEID].ToString();
                             this.checkResult.Add(r);
                         }
                     }
@@ -363,7 +363,7 @@ namespace TestCaseModel
             this.testCaseStorage.Add(nameInStorage,this.testCases.Copy());
         }
 
-        public void RecallFormTestCaseStorage(string nameInStorage)
+        public void RecallFromTestCaseStorage(string nameInStorage)
         {
             // Recalls a copy, so edits leave the stored version intact. testCasesTemp is not
             // touched, so Undo still returns to the table from before generation.
