@@ -104,7 +104,7 @@ namespace ConfigMgmtEx
         }
         public void SaveAsXml(string fileName)
         {
-            XmlSerializer formatter = new XmlSerializer((typeof(ConfigHash)));
+            XmlSerializer formatter = new XmlSerializer(typeof(ConfigHash));
             using (TextWriter tw = new StreamWriter(fileName))
             {
                 formatter.Serialize(tw, this);
@@ -113,12 +113,10 @@ namespace ConfigMgmtEx
 
         public static ConfigHash CreateFromXml(string fileName)
         {
-            ConfigHash ch = new ConfigHash();
-            XmlSerializer formatter = new XmlSerializer((typeof(ConfigHash)));
+            ConfigHash ch;
+            XmlSerializer formatter = new XmlSerializer(typeof(ConfigHash));
             using (TextReader tr = new StreamReader(fileName))
             {
-                // The freshly created instance is discarded and the deserialized one is returned
-                // instead.
                 ch = (ConfigHash)formatter.Deserialize(tr);
             }
             return ch;

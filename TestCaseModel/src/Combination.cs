@@ -36,7 +36,6 @@ namespace TestCaseModel {
 		protected void Init(int[] elementStateDef)
 		{
 			numberOfElements = elementStateDef.Length;
-			elementStates = new int[numberOfElements];
 			// Keeps a reference to the caller's array, so later changes to it affect this object.
 			elementStates = elementStateDef;
 			combination = new int[numberOfElements];

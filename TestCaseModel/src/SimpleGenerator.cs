@@ -50,12 +50,6 @@ namespace TestCaseModel
 
         private void MapResults()
         {
-            int numResults = 0;
-            foreach (Parameter p in paramToCombine.Values)
-            {
-                if (p.Classes.Count > numResults) numResults = p.Classes.Count;
-            }
-                
             List<List<string>> params2dArray = new List<List<string>>();
             foreach (Parameter p in paramToCombine.Values)
             {

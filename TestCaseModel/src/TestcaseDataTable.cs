@@ -61,9 +61,8 @@ namespace TestCaseModel
             }
             foreach (ResultRule rule in resultRules)
             {
-                DataRow[] rows = new DataRow[0];
                 // Select returns an array, so removing rows below does not disturb this loop.
-                rows = this.Select(rule.RuleExpression);
+                DataRow[] rows = this.Select(rule.RuleExpression);
                 foreach(DataRow dr in rows)
                 {
                     dr[COL_RESULTSTATE] = true;               // Ergebnis für die Zeile gesetzt
@@ -304,7 +303,7 @@ namespace TestCaseModel
             }
             foreach (int n in rowsToDelete)
             {
-                DataRow[] toDelete = Select("[TestcaseId]=" + n.ToString());
+                DataRow[] toDelete = Select("[" + COL_TESTCASEID + "]=" + n.ToString());
                 foreach (DataRow dr in toDelete)
                 {
                     this.Rows.Remove(dr);
